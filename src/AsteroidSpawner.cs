@@ -22,9 +22,9 @@ public class AsteroidSpawner : MonoBehaviour
         // 0.9 and 2 seconds.
         if (timeSinceLastSpawn + Random.Range(0.0f, spawnRandomizer) > spawntime)
         {
-            // The int overload of Random.Range excludes its maximum, so only the first two prefabs
-            // are ever picked.
-            GameObject currentAssteroid = Instantiate(Assteroids[(Random.Range(0, 2))], GetRandomPosition(), Quaternion.identity);
+            // The int overload of Random.Range excludes its maximum, so any prefab of the list can
+            // be picked.
+            GameObject currentAssteroid = Instantiate(Assteroids[(Random.Range(0, Assteroids.Length))], GetRandomPosition(), Quaternion.identity);
             currentAssteroid.GetComponent<Rigidbody>().velocity = Vector3.back * 15;
             currentAssteroid.GetComponent<Rigidbody>().AddTorque(Random.rotation.eulerAngles, ForceMode.Impulse);
             timeSinceLastSpawn = 0;

@@ -19,5 +19,6 @@ public class RhythmInput : MonoBehaviour
 
     void CastButton(ControllerKey key)
     {
+        NoteSpwaner.Instance.HitNote(key);
     }
 }
