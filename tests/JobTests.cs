@@ -52,6 +52,15 @@ public class JobTests : IDisposable
         return Notes[0];
     }
 
+    // A result screen has shown for the given seconds; the title loads once it has shown for 7.
+    private static void TheTitleLoadsSevenSecondsAfterTheScreen(float shown)
+    {
+        Engine.Run(6.9f - shown);
+        Assert.Equal("Trippy", Engine.SceneName);
+        Engine.Run(0.2f);
+        Assert.Equal("Start", Engine.SceneName);
+    }
+
     // No drain and no rocks, so only the notes change the health.
     private static void OnlyNotes()
     {
@@ -164,10 +173,7 @@ public class JobTests : IDisposable
         Assert.False(Health.GameOverSCreen.activeSelf);
         RunUntil(() => Health.GameOverSCreen.activeSelf, 15);
         Assert.True(Health.CurrentHealth <= 0);
-        Engine.Run(6.9f);
-        Assert.Equal("Trippy", Engine.SceneName);
-        Engine.Run(0.2f);
-        Assert.Equal("Start", Engine.SceneName);
+        TheTitleLoadsSevenSecondsAfterTheScreen(0);
     }
 
     [Fact]
@@ -181,10 +187,7 @@ public class JobTests : IDisposable
         Engine.Run(3.5f);
         Assert.Empty(Notes);
         Assert.Empty(Find<Note>());
-        Engine.Run(3.4f);
-        Assert.Equal("Trippy", Engine.SceneName);
-        Engine.Run(0.2f);
-        Assert.Equal("Start", Engine.SceneName);
+        TheTitleLoadsSevenSecondsAfterTheScreen(3.5f);
     }
 
     [Fact]
