@@ -37,8 +37,9 @@ public static class Scenes
         // Eight beats away at a note's speed of 3 units a beat.
         var spawner = new GameObject("Note Spawner");
         spawner.transform.position = new Vector3(0, 0, 24);
-        spawner.AddComponent<NoteSpwaner>().Note = note;
-        spawner.GetComponent<NoteSpwaner>()._notes = new List<Note>();
+        var spwaner = spawner.AddComponent<NoteSpwaner>();
+        spwaner.Note = note;
+        spwaner._notes = new List<Note>();
 
         var player = new GameObject("Player") { tag = "Player" };
         player.AddComponent<BoxCollider>().size = new Vector3(0.5f, 0.5f, 0.5f);
