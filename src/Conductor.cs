@@ -21,7 +21,7 @@ public class Conductor : MonoBehaviour
 
     private float BeatsPerLoop = 4f;
 
-    public Color TestColor = new Color(123, 123, 123);
+    public Color TestColor = new Color(123 / 255f, 123 / 255f, 123 / 255f);
 
     private float _lastFullBeat = 1;
 

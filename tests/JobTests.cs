@@ -84,7 +84,7 @@ public class JobTests : IDisposable
     {
         Load("Trippy");
         var conductor = Conductor.Instance;
-        var grey = new Color(123, 123, 123);
+        var grey = new Color(123 / 255f, 123 / 255f, 123 / 255f);
         Assert.True(conductor.GetComponent<AudioSource>().isPlaying);
         Engine.Run(0.35f);
         Assert.Equal(grey, conductor.TestColor);
