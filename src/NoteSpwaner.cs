@@ -54,9 +54,9 @@ public class NoteSpwaner : MonoBehaviour
     {
         // There is no bounds check. This relies on Update stopping at the negative sentinel, so
         // the index never passes the end of the list.
-        var conatiner = _level[_levelIndex];
+        var container = _level[_levelIndex];
         _levelIndex++;
-        return conatiner;
+        return container;
     }
 
     void Update()
