@@ -24,7 +24,7 @@ public class AsteroidSpawner : MonoBehaviour
         {
             // The int overload of Random.Range excludes its maximum, so any prefab of the list can
             // be picked.
-            GameObject currentAssteroid = Instantiate(Assteroids[(Random.Range(0, Assteroids.Length))], GetRandomPosition(), Quaternion.identity);
+            GameObject currentAssteroid = Instantiate(Assteroids[Random.Range(0, Assteroids.Length)], GetRandomPosition(), Quaternion.identity);
             currentAssteroid.GetComponent<Rigidbody>().velocity = Vector3.back * 15;
             currentAssteroid.GetComponent<Rigidbody>().AddTorque(Random.rotation.eulerAngles, ForceMode.Impulse);
             timeSinceLastSpawn = 0;
