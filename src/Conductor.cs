@@ -17,7 +17,7 @@ public class Conductor : MonoBehaviour
     private AudioSource _musicSource;
     private bool _isPlaying;
 
-    public float TimeSinceLastBeat;
+    public float BeatsSinceLastFrame;
 
     private float BeatsPerLoop = 4f;
 
@@ -65,8 +65,7 @@ public class Conductor : MonoBehaviour
         SongPosition = (float) (AudioSettings.dspTime - DspSongTime);
         var previousSongPos = SongPositionInBeats;
         SongPositionInBeats = SongPosition / SecPerBeat;
-        // This holds beats elapsed since the previous frame, not seconds since the last beat.
-        TimeSinceLastBeat = SongPositionInBeats - previousSongPos;
+        BeatsSinceLastFrame = SongPositionInBeats - previousSongPos;
 
         // Only one loop is counted per frame, so a long stall lets the loop position exceed 4
         // beats until later frames catch up.
